@@ -88,15 +88,15 @@ public class CopyTool : TileMapTool
         Vector2i[] sizeAndPoint = GetSizeAndPoint(start, end, mapEditor.tileMap); //we first get the size of the selected area and the starting point
         
         #region LMB Command
-        // Only the left button copies; either button then pastes at the start point unless the
-        // copy does not fit.
+        // The left button copies; the right button pastes at the start point unless the copy does
+        // not fit.
         if (mouseBtn == 0)  //it means that lmb is selected
         {
             Copy(sizeAndPoint, mapEditor);
         }
         #endregion
 
-        if (!isLocked)
+        if (mouseBtn == 1 && !isLocked)
             Paste(sizeAndPoint, GetRestrictedPositionFromMouseLocation(start, mapEditor.tileMap), mapEditor);
 
 

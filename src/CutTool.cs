@@ -88,7 +88,7 @@ public class CutTool : TileMapTool
         Vector2i[] sizeAndPoint = GetSizeAndPoint(start, end, mapEditor.tileMap); //we first get the size of the selected area and the starting point
 
         #region LMB Command
-        // The left button cuts; either button then pastes the held block at the start point unless
+        // The left button cuts; the right button pastes the held block at the start point unless
         // it is locked.
         if (mouseBtn == 0)  //it means that lmb is selected
         {
@@ -96,9 +96,7 @@ public class CutTool : TileMapTool
         }
         #endregion
 
-        // Right after a left button cut this pastes the block back at the start point, placing the
-        // removed tiles again.
-        if (!isLocked)
+        if (mouseBtn == 1 && !isLocked)
             Paste(sizeAndPoint, GetRestrictedPositionFromMouseLocation(start, mapEditor.tileMap), mapEditor);
 
 
