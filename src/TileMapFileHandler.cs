@@ -20,9 +20,8 @@ public class TileMapFileHandler
 
         //Create a MapDataFile and fill it
         MapDataFile file = ScriptableObject.CreateInstance<MapDataFile>();
-        // The stored tile size is the pending tileSize, while the dimensions are the current
-        // cSizeX and cSizeY.
-        file.Init(map.cSizeX,map.cSizeY,map.tileSize,name);
+        // The stored size and tile size are the applied cSizeX, cSizeY and cTileSize.
+        file.Init(map.cSizeX,map.cSizeY,map.cTileSize,name);
 
         for (int y = 0; y < map.cSizeY; y++)
         {
@@ -64,5 +63,6 @@ public class TileMapFileHandler
     /// <param name="mdf"></param>
     public static void Load(TileMap map, MapDataFile mdf)
     {
+        ((TileMapEditor)Editor.CreateEditor(map)).LoadAndInit2(mdf);
     }
 }
