@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof(SpriteRenderer))]
+public class TileObject : MonoBehaviour
+{
+    public Tile tile;
+}
