@@ -63,17 +63,18 @@ public static class Program
         Console.WriteLine("J7 tool after the next pass: " + editor.selectedTool.GetType().Name);
 
         // J8, J9: the copy tool, then the cut tool
+        int px = width - 2, py = height - 2;
         ClickToolButton(2);
         Drag(0, 0, 0, 1, 1);
-        Drag(1, 4, 2, 4, 2);
-        Console.WriteLine("J8 copy (0,0)-(1,1), paste at (4,2):");
+        Drag(1, px, py, px, py);
+        Console.WriteLine("J8 copy (0,0)-(1,1), paste at (" + px + "," + py + "):");
         PrintGrid(map);
         ClickToolButton(3);
-        Drag(0, 4, 2, 5, 3);
-        Console.WriteLine("J9 cut (4,2)-(5,3):");
+        Drag(0, px, py, px + 1, py + 1);
+        Console.WriteLine("J9 cut (" + px + "," + py + ")-(" + (px + 1) + "," + (py + 1) + "):");
         PrintGrid(map);
         Drag(1, 2, 2, 2, 2);
-        Console.WriteLine("J9 paste at (2,2), hints: " + string.Join(" | ", EditorHost.Shown));
+        Console.WriteLine("J9 right click on (2,2), hints: " + string.Join(" | ", EditorHost.Shown));
         PrintGrid(map);
 
         // J4: Edit Properties, Apply Changes
