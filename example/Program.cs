@@ -178,15 +178,12 @@ public static class Program
     // A scene view pass with the mouse on the centre of cell (x, y).
     static void Mouse(EventType type, int button, int x, int y)
     {
-        Event.current = new Event { type = type, button = button, mousePosition = HandleUtility.WorldToGUIPoint(new Vector3(x + 0.5f, y + 0.5f, 0)) };
-        EditorHost.Send(editor, "OnSceneGUI");
+        EditorHost.Mouse(editor, type, button, new Vector3(x + 0.5f, y + 0.5f, 0));
     }
 
     static void Drag(int button, int x0, int y0, int x1, int y1)
     {
-        Mouse(EventType.MouseDown, button, x0, y0);
-        Mouse(EventType.MouseDrag, button, x1, y1);
-        Mouse(EventType.MouseUp, button, x1, y1);
+        EditorHost.Drag(editor, button, new Vector3(x0 + 0.5f, y0 + 0.5f, 0), new Vector3(x1 + 0.5f, y1 + 0.5f, 0));
     }
 
     // The map's tile indexes, top row first; '.' for an empty cell.

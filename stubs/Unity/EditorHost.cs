@@ -32,6 +32,21 @@ public static class EditorHost
     // Enters a value into the field with that label (or kind, "TextArea" or "ObjectField") in the next pass.
     public static void Enter(string label, object value) { entries[label] = value; }
 
+    // A scene view pass with the mouse at that world point.
+    public static void Mouse(Object sceneEditor, EventType type, int button, Vector3 world)
+    {
+        Event.current = new Event { type = type, button = button, mousePosition = HandleUtility.WorldToGUIPoint(world) };
+        Send(sceneEditor, "OnSceneGUI");
+    }
+
+    // A drag in the scene view: MouseDown, MouseDrag and MouseUp passes.
+    public static void Drag(Object sceneEditor, int button, Vector3 from, Vector3 to)
+    {
+        Mouse(sceneEditor, EventType.MouseDown, button, from);
+        Mouse(sceneEditor, EventType.MouseDrag, button, to);
+        Mouse(sceneEditor, EventType.MouseUp, button, to);
+    }
+
     public static void AddSortingLayer(string name) { InternalEditorUtility.layers.Add(name); }
 
     public static void ClearScene()

@@ -263,7 +263,7 @@ namespace UnityEditor
     }
 
     // One fixed orthographic scene view: 32 GUI pixels a world unit, the world origin at the bottom left
-    // of a Screen.width x Screen.height view, GUI y downwards, the ray along +z.
+    // of a view Screen.height pixels tall, GUI y downwards, the ray along +z.
     public static class HandleUtility
     {
         private const float pixelsPerUnit = 32;
