@@ -1,6 +1,8 @@
 // A plain stand-in for Unity's editor (UnityEditor, UnityEditorInternal): the windows, wizards,
 // inspectors, menus, assets and scene view that the tile-map editor calls. It draws nothing and
-// records no undo; the host plays the editor through EditorHost.
+// records no undo; the host plays the editor through EditorHost. The scene view is one fixed
+// orthographic view: 32 GUI pixels a world unit, the world origin at the bottom left of a view
+// Screen.height pixels tall, GUI y downwards, the ray along +z (HandleUtility).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -262,8 +264,7 @@ namespace UnityEditor
         public static void EndGUI() { }
     }
 
-    // One fixed orthographic scene view: 32 GUI pixels a world unit, the world origin at the bottom left
-    // of a view Screen.height pixels tall, GUI y downwards, the ray along +z.
+    // The fixed scene view stated at the top of this file.
     public static class HandleUtility
     {
         private const float pixelsPerUnit = 32;
