@@ -84,7 +84,7 @@ namespace UnityEngine
             Event e = Event.current;
             Vector2 point = new Vector2(e.mousePosition.x + scroll.x, e.mousePosition.y + scroll.y);
             int rows = (images.Length + xCount - 1) / xCount;
-            if (!e.IsMouseDownIn(new Rect(-scroll.x, -scroll.y, grid.width, grid.height)))
+            if (e.type != EventType.MouseDown || !grid.Contains(point))
                 return selected;
             int index = (int)(point.x / (grid.width / xCount)) + (int)(point.y / (grid.height / rows)) * xCount;
             if (index >= images.Length)
