@@ -57,7 +57,7 @@ public class AtlasInitializer {
 				// Tiles are indexed row by row from the bottom-left of the texture. With sizeX 8,
 				// cell (3,2) gets index 3 + 2*8 = 19.
 				AssetDatabase.CreateAsset(spriteInstance, folderPath + "tile_" + (x + y * atlas.sizeX) + ".asset");
-				Tile tileInstance = new Tile(spriteInstance, (byte)(x + y * atlas.sizeX));
+				Tile tileInstance = new Tile(spriteInstance, (short)(x + y * atlas.sizeX));
 				tileArray[x + y * atlas.sizeX] = tileInstance;
 			}
 		}

@@ -4,12 +4,18 @@ using UnityEditor;
 public class AtlasWizard : ScriptableWizard {
 
 	public string atlasName = "NewTileAtlas";
-	public Texture2D texture = (Texture2D)Resources.Load("Textures/DefaultAtlasTexture", typeof(Texture));
+	public Texture2D texture;
 	public byte tileCountX = 8;
 	public byte tileCountY = 8;
 	
 	float textureRatio = 1;
 	float cellRatio =  1;
+	
+	// Unity refuses Resources.Load in a field initializer, so the default texture is set here.
+	void OnEnable() {
+		if (texture == null)
+			texture = (Texture2D)Resources.Load("Textures/DefaultAtlasTexture", typeof(Texture));
+	}
 	
 	void OnWizardCreate() {
         EditorUtility.FocusProjectWindow();

@@ -19,14 +19,14 @@ public class CopyTool : TileMapTool
     public override void UpdateTool(TileMapEditor mapEditor)
     {
         Vector3 pos = mapEditor.tileMap.markerPointer; //we first fetch the mouse position for both.
-        // The tool map is shifted back half a tile so its tiles line up with the marker cell
-        // rather than its centre.
-        pos.x -= 0.5f * toolTileMap.cTileSize;
-        pos.y -= 0.5f * toolTileMap.cTileSize;
 
         //update the tool map to follow the marker
         if (toolTileMap != null)
         {
+            // The tool map is shifted back half a tile so its tiles line up with the marker cell
+            // rather than its centre.
+            pos.x -= 0.5f * toolTileMap.cTileSize;
+            pos.y -= 0.5f * toolTileMap.cTileSize;
             mapEditor.UpdateRectMarker(lastCopySize); //we resize the marker to the amount of tiles we select with the edit tool.
             toolTileMap.transform.position = pos;
             // A change of tile size or atlas on the edited map rebuilds the tool map so the pasted

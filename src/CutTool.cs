@@ -21,12 +21,12 @@ public class CutTool : TileMapTool
         // Same placement as the copy tool: the preview is offset by half a tile to sit on the
         // marker cell.
         Vector3 pos = mapEditor.tileMap.markerPointer; //we first fetch the mouse position for both.
-        pos.x -= 0.5f * toolTileMap.cTileSize;
-        pos.y -= 0.5f * toolTileMap.cTileSize;
 
         //update the tool map to follow the marker
         if (toolTileMap != null)
         {
+            pos.x -= 0.5f * toolTileMap.cTileSize;
+            pos.y -= 0.5f * toolTileMap.cTileSize;
             mapEditor.UpdateRectMarker(lastCopySize); //we resize the marker to the amount of tiles we select with the edit tool.
             toolTileMap.transform.position = pos;
             // The tool map is rebuilt whenever the edited map's tile size or atlas differs from

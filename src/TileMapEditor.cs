@@ -502,7 +502,7 @@ public class TileMapEditor : Editor
     {
         Vector3 tempPos = new Vector3(tSize.x * 0.5f * tileMap.cTileSize, tSize.y * 0.5f * tileMap.cTileSize, 0);
         Vector3 tempSize = new Vector3(tileMap.cTileSize * tSize.x, tileMap.cTileSize * tSize.y, 1);//z unit doesnt matter
-        tileMap.rectMarkerPosition = tileMap.transform.position + tempPos + tileMap.markerPointer - new Vector3(0.5f, 0.5f, 0.5f)*tileMap.cTileSize;
+        tileMap.rectMarkerPosition = tempPos + tileMap.markerPointer - new Vector3(0.5f, 0.5f, 0.5f)*tileMap.cTileSize;
         tileMap.rectMarkerSize = tempSize;
     }
 

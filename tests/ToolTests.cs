@@ -60,6 +60,11 @@ public class ToolTests : EditorTest
         Assert.Equal(new Vector3(2, 0, 0), ((ToolMap)Object.FindObjectOfType(typeof(ToolMap))).transform.position);
         Drag(1, 2, 0, 2, 0);
         Assert.Equal("..5./1212", Grid(map));
+
+        // the block's marker sits on the tiles of a map away from the origin
+        map.transform.position = new Vector3(0, 1, 0);
+        EditorHost.Mouse(editor, EventType.Repaint, 0, new Vector3(2.5f, 1.5f, 0));
+        Assert.Equal(new Vector3(3, 2, -0.5f), map.rectMarkerPosition);
     }
 
     [Fact]

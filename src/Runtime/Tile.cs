@@ -8,9 +8,9 @@ using UnityEngine;
 public class Tile
 {
     public Sprite sprite;
-    public byte index;
+    public short index;
 
-    public Tile(Sprite sprite, byte index)
+    public Tile(Sprite sprite, short index)
     {
         this.sprite = sprite;
         this.index = index;
