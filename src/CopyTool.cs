@@ -56,7 +56,7 @@ public class CopyTool : TileMapTool
     {
         Vector3 position = new Vector3(mousePos.x / map.cTileSize, mousePos.y / map.cTileSize, map.transform.position.z);
 
-        position = new Vector3((float)(int)Math.Round(position.x, 5), (float)(int)Math.Round(position.y, 5), 0.0f);
+        position = new Vector3((int)Math.Round(position.x, 5), (int)Math.Round(position.y, 5), 0.0f);
         // The upper clamp bound keeps the whole copied block inside the map; a 10 wide map with a
         // 4 wide copy allows x from 0 to 6.
         int x = (int)Mathf.Clamp(position.x, 0, map.cSizeX - lastCopySize.x);

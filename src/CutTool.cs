@@ -56,7 +56,7 @@ public class CutTool : TileMapTool
     {
         Vector3 position = new Vector3(mousePos.x / map.cTileSize, mousePos.y / map.cTileSize, map.transform.position.z);
 
-        position = new Vector3((float)(int)Math.Round(position.x, 5), (float)(int)Math.Round(position.y, 5), 0.0f);
+        position = new Vector3((int)Math.Round(position.x, 5), (int)Math.Round(position.y, 5), 0.0f);
         // The paste origin is clamped so the whole cut block stays inside the map; e.g. a 10 high
         // map and 3 high block allow y up to 7.
         int x = (int)Mathf.Clamp(position.x, 0, map.cSizeX - lastCopySize.x);

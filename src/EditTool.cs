@@ -67,7 +67,7 @@ public class EditTool : TileMapTool
 	{
 		Vector3 position = new Vector3(mousePos.x / map.cTileSize, mousePos.y / map.cTileSize, map.transform.position.z);
 		
-		position = new Vector3((float)(int)Math.Round(position.x, 5), (float)(int)Math.Round(position.y, 5), 0.0f);
+		position = new Vector3((int)Math.Round(position.x, 5), (int)Math.Round(position.y, 5), 0.0f);
 		// A single cell tool only needs the cursor cell, so it clamps to the last valid index,
 		// sizeX - 1.
 		int x = (int)Mathf.Clamp(position.x, 0, map.cSizeX - 1);

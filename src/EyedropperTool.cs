@@ -57,7 +57,7 @@ public class EyedropperTool : TileMapTool
     {
         Vector3 position = new Vector3(mousePos.x / map.cTileSize, mousePos.y / map.cTileSize, map.transform.position.z);
 
-        position = new Vector3((float)(int)Math.Round(position.x, 5), (float)(int)Math.Round(position.y, 5), 0.0f);
+        position = new Vector3((int)Math.Round(position.x, 5), (int)Math.Round(position.y, 5), 0.0f);
         // Clamped to sizeX - 1 and sizeY - 1 so the picked cell always lies in the map.
         int x = (int)Mathf.Clamp(position.x, 0, map.cSizeX - 1);
         int y = (int)Mathf.Clamp(position.y, 0, map.cSizeY - 1);

@@ -913,7 +913,7 @@ public class TileMapEditor : Editor
                 {
                     if (!tileMap.IsEmpty(x, y))
                     {
-                        writer.Write((short)tileMap.GetTileIndex(x, y));
+                        writer.Write(tileMap.GetTileIndex(x, y));
                     }
                     else
                     {

@@ -15,8 +15,8 @@ public class TileMapFileHandler
     {
         // Takes the scene file name without its extension. For example,
         // "Assets/Levels/Level1.unity" gives "Level1"; only the text before the first dot is used.
-        string[] parts = EditorApplication.currentScene.Split(char.Parse("/"));
-        string sceneName = parts[parts.Length-1].Split(char.Parse("."))[0];
+        string[] parts = EditorApplication.currentScene.Split('/');
+        string sceneName = parts[parts.Length-1].Split('.')[0];
 
         //Create a MapDataFile and fill it
         MapDataFile file = ScriptableObject.CreateInstance<MapDataFile>();

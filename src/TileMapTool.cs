@@ -137,7 +137,7 @@ public abstract class TileMapTool
 
          // Rounding to 5 decimals before truncating keeps values such as 2.9999999 from falling
          // into the cell below.
-         position = new Vector3((float)(int)System.Math.Round(position.x, 5), (float)(int)System.Math.Round(position.y, 5), 0.0f);
+         position = new Vector3((int)System.Math.Round(position.x, 5), (int)System.Math.Round(position.y, 5), 0.0f);
 
         int x = (int)Mathf.Clamp(position.x, 0, map.cSizeX -1);
         int y = (int)Mathf.Clamp(position.y, 0, map.cSizeY - 1);
