@@ -64,7 +64,7 @@ public class TileMapEditor : Editor
 
     private string saveName;
 
-    private bool toggle0,toggle1,toggle2,toggle3;
+    private bool showCurrentProperties,showEditProperties,showSaveLoad,showOldFunctions;
 
     private MapDataFile mdf;
     private float timer;//used for profiling
@@ -162,9 +162,9 @@ public class TileMapEditor : Editor
         }
 
         //Current properties of the tilemap
-        toggle0 = EditorGUILayout.Foldout(toggle0, "Current Properties", boldFoldoutStyle);
+        showCurrentProperties = EditorGUILayout.Foldout(showCurrentProperties, "Current Properties", boldFoldoutStyle);
 
-        if (toggle0)
+        if (showCurrentProperties)
         {
             EditorGUI.indentLevel++;
 
@@ -182,9 +182,9 @@ public class TileMapEditor : Editor
         }
 
         //Edit TileMap
-        toggle1 = EditorGUILayout.Foldout(toggle1, "Edit Properties", boldFoldoutStyle);
+        showEditProperties = EditorGUILayout.Foldout(showEditProperties, "Edit Properties", boldFoldoutStyle);
 
-        if (toggle1)
+        if (showEditProperties)
         {
             EditorGUI.indentLevel++;
 
@@ -247,9 +247,9 @@ public class TileMapEditor : Editor
         }
 
         //Save / Load Options
-        toggle2 = EditorGUILayout.Foldout(toggle2, "Save/Load", boldFoldoutStyle);
+        showSaveLoad = EditorGUILayout.Foldout(showSaveLoad, "Save/Load", boldFoldoutStyle);
 
-        if (toggle2)
+        if (showSaveLoad)
         {
             EditorGUI.indentLevel++;
 
@@ -282,9 +282,9 @@ public class TileMapEditor : Editor
         }
 
         //Old Save/Load
-        toggle3 = EditorGUILayout.Foldout(toggle3, "Old Functions", boldFoldoutStyle);
+        showOldFunctions = EditorGUILayout.Foldout(showOldFunctions, "Old Functions", boldFoldoutStyle);
 
-        if (toggle3)
+        if (showOldFunctions)
         {
             EditorGUI.indentLevel++;
 
