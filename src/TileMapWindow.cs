@@ -16,7 +16,7 @@ public class TileMapWindow : EditorWindow
     /// Shifting right by 6 is integer division by 64, so a 300 pixel wide window gives 300 &gt;&gt;
     /// 6 = 4 icons per row.
     /// </summary>
-    private static readonly int defaultSize = 6; //shifting the window width by this amount divides it by the cell size.
+    private static readonly int cellSizeShift = 6; //shifting the window width by this amount divides it by the cell size.
     private static readonly int cellSize = 64; //this is the size of each icon in pixels
 
     private int gridWidth;
@@ -37,7 +37,7 @@ public class TileMapWindow : EditorWindow
         if (tileMap != null && tileMap.cAtlas != null)
         {
             //This is wizardry on determining the width and height of the window automagically
-            xCount = (int)position.width >> defaultSize;
+            xCount = (int)position.width >> cellSizeShift;
             gridWidth = xCount * cellSize;
             // Rows are rounded up so a partial last row still gets height; 10 icons over 4 columns
             // gives 3 rows, 192 pixels.
