@@ -59,8 +59,8 @@ public class TileMapEditor : Editor
     /// These are the slider bounds for width and height. At 1024 by 1024 the tileObjects array
     /// holds 1,048,576 entries.
     /// </summary>
-    private const int maxSize = 1024;
-    private const int minSize = 1;
+    public const int maxSize = 1024;
+    public const int minSize = 1;
 
     private string saveName;
 

@@ -19,8 +19,8 @@ public class TileMapWizard : ScriptableWizard
         tileMap.tileSize = tileSize;
         // Both sizes are clamped to 1..1024, so a zero or negative entry still yields a one tile
         // map.
-        tileMap.sizeX = Mathf.Clamp(Width, 1, 1024);
-        tileMap.sizeY = Mathf.Clamp(Height, 1, 1024);
+        tileMap.sizeX = Mathf.Clamp(Width, TileMapEditor.minSize, TileMapEditor.maxSize);
+        tileMap.sizeY = Mathf.Clamp(Height, TileMapEditor.minSize, TileMapEditor.maxSize);
 
         // The tile array must be built after sizeX and sizeY are set, since it is sized from them.
         TileMapEditor.InitArrayNU(tileMap);
