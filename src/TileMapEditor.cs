@@ -522,10 +522,10 @@ public class TileMapEditor : Editor
         {
             hitPos = r.origin + r.direction.normalized * dist;
         }
-        Vector3 temp = tileMap.transform.InverseTransformPoint(hitPos);
-        if (temp != mouseHitPos)
+        Vector3 localHitPos = tileMap.transform.InverseTransformPoint(hitPos);
+        if (localHitPos != mouseHitPos)
         {
-            mouseHitPos = temp;
+            mouseHitPos = localHitPos;
             return true;
         }
         return false;
